@@ -78,6 +78,8 @@ namespace MainNamespace.AlertNursesConnector
                     }
                     catch (Exception ex)
                     {
+                        // A port that failed to open must not count as started
+                        closePort();
                         CSU.Call(this, OnError, ex);
 
                         //If signal to stop

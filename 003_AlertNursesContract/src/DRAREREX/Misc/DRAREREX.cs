@@ -18,6 +18,4 @@ namespace DRAREREX.Misc
 			return Data.ToString();
 		}
 	}
-
-	public delegate void ContainingEventHandler<T>(object sender, ContainingEventArgs<T> e);
 }
