@@ -4,7 +4,7 @@ using DRAREREX.Clients.Interface;
 namespace DRAREREX.Clients
 {
     /// <summary>
-    /// "Домен" клиентов по идентификатору. Удалённый из домена клиент освобождается (Release).
+    /// "Домен" клиентов по идентификатору. RemoveAll освобождает клиентов (Release), RemoveClient только убирает.
     /// </summary>
     public class ITVClientDomen : IITVClientDomen
     {
@@ -29,13 +29,7 @@ namespace DRAREREX.Clients
 
         public void RemoveClient(string id)
         {
-            IITVClient client;
-            lock (_clients)
-            {
-                if (!_clients.TryGetValue(id, out client)) return;
-                _clients.Remove(id);
-            }
-            client.Release();
+            lock (_clients) _clients.Remove(id);
         }
 
         public void RemoveAll()
