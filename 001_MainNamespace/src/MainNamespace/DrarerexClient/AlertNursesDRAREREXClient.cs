@@ -141,9 +141,7 @@ namespace MainNamespace.DrarerexClient
             IAlertNursesConnector connector = _connector;
             if (connector == null || !connector.IsConnected) return;
 
-            List<byte> command = new List<byte>(Encoding.ASCII.GetBytes(ControlStation.ToString()));
-            command.Add(ENQ);
-            connector.Put(command.ToArray());
+            connector.Put(Encoding.ASCII.GetBytes(ControlStation.ToString() + (char)ENQ));
         }
 
         #region Connector events
