@@ -134,6 +134,9 @@ namespace MainNamespace.AlertNursesConnector
                         CSU.Call(this, OnError, ex);
                     }
                 }
+
+                // A port opened after Stop's closePort would otherwise stay open
+                closePort();
             }
         }
 
@@ -282,12 +285,12 @@ namespace MainNamespace.AlertNursesConnector
 
                 Byte[] cmd = _command.Dequeue();
 
-                if (cmd != null && cmd.Length > 0)
-                    _port.Write(cmd, 0, cmd.Length);
-
-                //Reset empty event
+                //Reset empty event, before a write that may throw
                 if (_command.Count == 0)
                     PushEvent.Reset();
+
+                if (cmd != null && cmd.Length > 0)
+                    _port.Write(cmd, 0, cmd.Length);
 
                 return true;
             }

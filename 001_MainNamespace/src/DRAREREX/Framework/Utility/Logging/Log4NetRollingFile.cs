@@ -115,8 +115,8 @@ namespace DRAREREX.Framework.Utility.Logging
                    if (info.Length > i + Environment.NewLine.Length) { if(info.IndexOf(Environment.NewLine, i, Environment.NewLine.Length) == i) numberChar2 = 0;}
              }
               // The Info pattern is switched to "%m" so the block gets no thread or date prefix,
-              // then restored for later Info calls.
-              string conv = conversion.Info; conversion.Info = "%m"; Info(string.Format("{0}{1}{2}{1}{0}", numberCharString, Environment.NewLine, info)); conversion.Info = conv;
+              // then restored for later Info calls. The lock keeps other Info writes out meanwhile.
+              lock (lockLogging) { string conv = conversion.Info; conversion.Info = "%m"; Info(string.Format("{0}{1}{2}{1}{0}", numberCharString, Environment.NewLine, info)); conversion.Info = conv; }
         }
        
         /// <summary>
