@@ -110,22 +110,21 @@ namespace MainNamespace.AlertNursesConnector
                                 break;
 
                             case BW_CMD_PUSHED:
-                                bool isEmpty;
+                                bool isSent;
 
                                 // sendCommand returns true when it took a command from the queue,
-                                // despite the name isEmpty. It returns false only when the port is
-                                // closed.
-                                lock (_command) { isEmpty = sendCommand(); }
+                                // and false only when the port is closed.
+                                lock (_command) { isSent = sendCommand(); }
 
                                 // This paces output. With an interval of 500 ms, at most one
                                 // command is sent every 500 ms. An exit during the pause ends the
                                 // loop.
-                                if (isEmpty && CommandInterval > 0)
+                                if (isSent && CommandInterval > 0)
                                     isFinish = ExitEvent.WaitOne(CommandInterval);
                                 break;
 
                             default:
-                                CSU.Call(this, OnError, new NotSupportedException(String.Format("Port event")));
+                                CSU.Call(this, OnError, new NotSupportedException("Port event"));
                                 break;
                         }
                     }
