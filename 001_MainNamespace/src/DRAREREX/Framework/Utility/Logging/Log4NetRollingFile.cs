@@ -26,7 +26,7 @@ namespace DRAREREX.Framework.Utility.Logging
         /// </summary>
         private ILog _logger;
         #endregion
-        #region Oublic: properties
+        #region Public: properties
         /// <summary>
         /// Configure file name
         /// </summary>
@@ -38,19 +38,19 @@ namespace DRAREREX.Framework.Utility.Logging
         /// <summary>
         /// Full path to logger file
         /// </summary>
-        public string LogFileName { get { return ((FileAppender)m_appender).File; } set {
+        public string LogFileName { get { return m_appender.File; } set {
             // The setter appends ".LOG", so the getter returns the name with the extension.
             // Writing the getter's value back gives "x.LOG.LOG". ActivateOptions makes the
             // appender reopen under the new name.
             if (string.IsNullOrEmpty(value)) { throw new ArgumentException(); }
-            ((FileAppender)m_appender).File = value + ".LOG"; m_appender.ActivateOptions(); } }
+            m_appender.File = value + ".LOG"; m_appender.ActivateOptions(); } }
         /// <summary>
         /// MaxFileSize
         /// </summary>
         public Int64 MaxFileSize { get { return m_appender.MaxFileSize; } set { 
             // Negative sizes are rejected and zero is accepted. ActivateOptions applies the new
             // limit to the open appender.
-            if (value < .0) { throw new ArgumentException(); } m_appender.MaxFileSize = value; m_appender.ActivateOptions(); } }
+            if (value < 0) { throw new ArgumentException(); } m_appender.MaxFileSize = value; m_appender.ActivateOptions(); } }
         /// <summary>
         /// ConversionPattern
         /// </summary>
@@ -100,23 +100,22 @@ namespace DRAREREX.Framework.Utility.Logging
         public void WriteInfo()
         {
             Assembly global = Assembly.GetExecutingAssembly(); 
-            Module mod = global.GetModules()[0];
             string info = string.Format("Platform: [ {1} ({2}) ] Process Count: {3} WorkingSet: {4}{0}Computer: {5} User: {6}{0}Module: {7}{0}Info: {8}",
-              Environment.NewLine, Environment.OSVersion.VersionString, Environment.OSVersion.Version, Environment.ProcessorCount, Environment.WorkingSet, Environment.MachineName, Environment.UserName, mod.FullyQualifiedName, global.FullName);   
-            // numberChar holds the widest line seen so far. numberChar2 counts characters since
+              Environment.NewLine, Environment.OSVersion.VersionString, Environment.OSVersion.Version, Environment.ProcessorCount, Environment.WorkingSet, Environment.MachineName, Environment.UserName, global.GetModules()[0].FullyQualifiedName, global.FullName);   
+            // maxLineLength holds the widest line seen so far. lineLength counts characters since
             // the last line break.
-            string numberCharString = string.Empty; int numberChar = 0; int numberChar2 = 0;
+            string frameLine = string.Empty; int maxLineLength = 0; int lineLength = 0;
              for (int i = 0; i < info.Length; i++)
              {
-                   numberChar2++;
-                   if (numberChar < numberChar2) {numberCharString += "="; numberChar = numberChar2;}
+                   lineLength++;
+                   if (maxLineLength < lineLength) {frameLine += "="; maxLineLength = lineLength;}
                    // The counter resets at each Environment.NewLine. The frame ends up about as
                    // wide as the longest line, e.g. a 40-character line gives 40 "=".
-                   if (info.Length > i + Environment.NewLine.Length) { if(info.IndexOf(Environment.NewLine, i, Environment.NewLine.Length) == i) numberChar2 = 0;}
+                   if (info.Length > i + Environment.NewLine.Length) { if(info.IndexOf(Environment.NewLine, i, Environment.NewLine.Length) == i) lineLength = 0;}
              }
               // The Info pattern is switched to "%m" so the block gets no thread or date prefix,
               // then restored for later Info calls. The lock keeps other Info writes out meanwhile.
-              lock (lockLogging) { string conv = conversion.Info; conversion.Info = "%m"; Info(string.Format("{0}{1}{2}{1}{0}", numberCharString, Environment.NewLine, info)); conversion.Info = conv; }
+              lock (lockLogging) { string conv = conversion.Info; conversion.Info = "%m"; Info(string.Format("{0}{1}{2}{1}{0}", frameLine, Environment.NewLine, info)); conversion.Info = conv; }
         }
        
         /// <summary>
