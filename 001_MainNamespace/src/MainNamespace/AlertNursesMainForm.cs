@@ -38,7 +38,7 @@ namespace MainNamespace
 
                 return localDrarerexClient;
             }
-            catch (Exception e) { System.Diagnostics.Trace.WriteLine(e.Message); } return null;
+            catch (Exception e) { Trace.WriteLine(e.Message); } return null;
         }
         #region DrarerexClient events
 
@@ -109,13 +109,9 @@ namespace MainNamespace
                     // The settings arrive as Base64-encoded XML. If decoding or deserializing
                     // fails, the error is logged with the decoded text and the previous settings
                     // stay in force.
-                    String encodeXmlString = msg.GetParam(AlertNursesDef.SETTING_PARAM_NAME);
-                    xmlStringSetting = StringEncoder.DecodeBase64(encodeXmlString);
+                    xmlStringSetting = StringEncoder.DecodeBase64(msg.GetParam(AlertNursesDef.SETTING_PARAM_NAME));
 
-
-                    XmlStringSerializer<ModuleSetting> serial = new XmlStringSerializer<ModuleSetting>(xmlStringSetting);
-
-                    ModuleSetting setting = serial.Deserialize();
+                    ModuleSetting setting = new XmlStringSerializer<ModuleSetting>(xmlStringSetting).Deserialize();
 
                     if (setting != null)
                         alertNursesClient.Settings = setting;
